@@ -331,6 +331,163 @@ namespace EPWinMedia9
 
 
         }
+        static clsEPWinMedia9()
+        {
+            TYPENAME = "MediaPlayer";
+            sDesc = "Windows Media Player 9: plays video and audio files, playlists, CDs and DVDs";
+            objUIType = new clsUIMessages(CatID, new String[] { TYPENAME, sDesc });
+
+            PROPNames = new String[] {
+                "Name", "Left", "Top", "Width", "Height", "Enabled", "Visible", "TabOrder",
+                "Filename", "EnableMenu", "FullScreen", "StretchToFit", "WindowLess", "EnabledControls",
+                "UIMode", "PlayCount", "Mute", "Volume", "AutoStart", "CDROMNum", "ItemAvailable",
+                "EventResult", "Position", "CDCount", "CurrentMarker", "DVDSupport", "DVDLoaded",
+                "DoubleClick", "DataBind", "Playing", "PlayList", "CurrentMedia", "EndMedia",
+                "InPlayList", "PlayListCount", "ZOrder", "Duration", "Dock" };
+            PROPDescs = new String[] {
+                "Name of the player",
+                "Left position of the player",
+                "Top position of the player",
+                "Width of the player",
+                "Height of the player",
+                "Whether the player accepts user input",
+                "Whether the player is visible",
+                "Tab order of the player",
+                "Media file or URL to play",
+                "Whether the player's context menu is enabled",
+                "Whether video is shown in full screen",
+                "Whether video is stretched to fit the player",
+                "Whether video is drawn windowless",
+                "Whether the player's controls are enabled",
+                "User interface of the player: invisible, none, mini, full or custom",
+                "Number of times the media plays",
+                "Whether the sound is muted",
+                "Sound volume, 1 to 100",
+                "Whether the media plays as soon as it is opened",
+                "CD drive whose media changed",
+                "Name of the media item that became available",
+                "Result code of the last event",
+                "Current position in the media, in seconds",
+                "Number of CD drives",
+                "Current marker of the media",
+                "Whether a DVD decoder is available",
+                "Whether a DVD is loaded",
+                "Whether a double-click lets the user choose a file to play",
+                "Database field that gives the media file",
+                "Whether the player is playing",
+                "Files of the playlist",
+                "Media being played",
+                "Media that ended last",
+                "Whether the file given to the InPlayList action is in the playlist",
+                "Number of items in the playlist",
+                "Stacking order of the player on its form",
+                "Duration of the current media, in seconds",
+                "How the player is docked in its container" };
+
+            EventNames = new String[] {
+                "MouseDown", "MouseMove", "MouseUp", "KeyDown", "KeyUp", "MouseIn", "MouseOut",
+                "BufferingStart", "BufferingEnd", "Click", "DoubleClick", "CDChange", "MarkerHit",
+                "ItemAvailable", "OpenStateChange", "PlayStateChange", "PositionChange", "Disconnect",
+                "EndOfStream", "EndOfPlay", "StartPlay" };
+            EventDescs = new String[] {
+                "A mouse button is pressed on the player",
+                "The mouse moves over the player",
+                "A mouse button is released on the player",
+                "A key is pressed",
+                "A key is released",
+                "The player gets the focus",
+                "The player loses the focus",
+                "Buffering starts",
+                "Buffering ends",
+                "The player is clicked",
+                "The player is double-clicked",
+                "The media of a CD drive changed",
+                "A marker of the media is reached",
+                "A media item became available",
+                "The open state of the player changed",
+                "The play state of the player changed",
+                "The position in the media changed",
+                "The player is disconnected from the server",
+                "The end of the media stream is reached",
+                "Playing ended",
+                "Media is opened and ready to play" };
+
+            EventNamesOpenState = new String[] {
+                "Undefined", "PlaylistChanging", "PlaylistLocating", "PlaylistConnecting",
+                "PlaylistLoading", "PlaylistOpening", "PlaylistOpenNoMedia", "PlaylistChanged",
+                "MediaChanging", "MediaLocating", "MediaConnecting", "MediaLoading", "MediaOpening",
+                "MediaOpen" };
+            EventDescsOpenState = new String[EventNamesOpenState.Length];
+            for (int i = 0; i < EventNamesOpenState.Length; i++)
+                EventDescsOpenState[i] = "Open state becomes " + EventNamesOpenState[i];
+
+            EventNamesPlayState = new String[] {
+                "Undefined", "Stopped", "Paused", "Playing", "ScanForward", "ScanReverse",
+                "Buffering", "Waiting", "MediaEnded" };
+            EventDescsPlayState = new String[EventNamesPlayState.Length];
+            for (int i = 0; i < EventNamesPlayState.Length; i++)
+                EventDescsPlayState[i] = "Play state becomes " + EventNamesPlayState[i];
+
+            String[] MethodNames = new String[] {
+                "SetProp", "Move", "FastFor", "FastRev", "Next", "Open", "Pause", "Play", "Prev",
+                "Stop", "EjectCD", "DVDPlay", "DVDBack", "DVDResume", "DVDTitleMenu", "DVDTopMenu",
+                "AssignActs", "AddToPlayList", "DelFromPlayListByName", "DelFromPlayListByIndex",
+                "ClearPlayList", "InPlayList", "BringUp" };
+            String[] MethodDescs = new String[] {
+                "Set a property of the player",
+                "Move the player to a point",
+                "Fast forward",
+                "Fast reverse",
+                "Play the next item of the playlist",
+                "Open a media file",
+                "Pause",
+                "Play",
+                "Play the previous item of the playlist",
+                "Stop",
+                "Eject the CD of a drive",
+                "Play a DVD: drive, title, chapter and content folder",
+                "Go back to the previous DVD menu",
+                "Resume playing the DVD from its menu",
+                "Show the DVD's title menu",
+                "Show the DVD's top menu",
+                "Assign actions to an event",
+                "Add a file to the playlist",
+                "Remove a file from the playlist by its name",
+                "Remove an item from the playlist by its index",
+                "Clear the playlist",
+                "Set the InPlayList property to whether a file is in the playlist",
+                "Bring the player to the front" };
+
+            objUIProperty = new clsUIMessages(CatID, PROPNames);
+            objUIPropertyDesc = new clsUIMessages(CatID, PROPDescs);
+            objUIEvent = new clsUIMessages(CatID, EventNames);
+            objUIEventDesc = new clsUIMessages(CatID, EventDescs);
+            objUIMethod = new clsUIMessages(CatID, MethodNames);
+            objUIMethodDesc = new clsUIMessages(CatID, MethodDescs);
+            objUIEventOpen = new clsUIMessages(CatID, EventNamesOpenState);
+            objUIEventOpenDesc = new clsUIMessages(CatID, EventDescsOpenState);
+            objUIEventPlay = new clsUIMessages(CatID, EventNamesPlayState);
+            objUIEventPlayDesc = new clsUIMessages(CatID, EventDescsPlayState);
+
+            objMethods = new clsMethod[MethodCount];
+            objMethods[IDM_SetProp] = new clsMethod(IDM_SetProp, new clsPropPerformerPropDesc(), new clsPropertyDesc());
+            objMethods[IDM_Move] = new clsMethod(IDM_Move, new clsPropertyDesc(0, false, new Point(0, 0)));
+            objMethods[IDM_Open] = new clsMethod(IDM_Open, new clsPropFileDesc(0, false, ""));
+            objMethods[IDM_EjectCD] = new clsMethod(IDM_EjectCD, new clsPropCDDriveDesc());
+            objMethods[IDM_DVDPlay] = new clsMethod(IDM_DVDPlay, new clsPropCDDriveDesc(),
+                new clsPropertyDesc(1, false, 0), new clsPropertyDesc(2, false, 0), new clsPropFileDesc(3, false, ""));
+            objMethods[IDM_AssignActs] = new clsMethod(IDM_AssignActs, new clsPropertyDesc(), new clsPropertyDesc());
+            objMethods[IDM_AddToPlayList] = new clsMethod(IDM_AddToPlayList, new clsPropFileDesc(0, false, ""));
+            objMethods[IDM_DelFromPlayListByName] = new clsMethod(IDM_DelFromPlayListByName, new clsPropFileDesc(0, false, ""));
+            objMethods[IDM_DelFromPlayListByIndex] = new clsMethod(IDM_DelFromPlayListByIndex, new clsPropertyDesc(0, false, 0));
+            objMethods[IDM_InPlayList] = new clsMethod(IDM_InPlayList, new clsPropFileDesc(0, false, ""));
+            for (int i = 0; i < MethodCount; i++)
+                if (objMethods[i] == null)
+                    objMethods[i] = new clsMethod(i);
+
+            //the art of the toolbox icon is missing: a blank placeholder
+            DefImg = new Bitmap(16, 16);
+        }
         public clsEPWinMedia9()
         {
             InitializeComponent();

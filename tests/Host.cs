@@ -1,0 +1,61 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+using EPControl;
+
+namespace EPWinMedia9.Tests
+{
+    /// <summary>does the host's part for the tests: a form with the control, media files, the message loop</summary>
+    static class Host
+    {
+        public static clsEPWinMedia9 NewControl(EPForm frm, bool bRun)
+        {
+            clsAppGlobals.RunMode = bRun;
+            clsEPWinMedia9 ctl = new clsEPWinMedia9();
+            frm.Controls.Add(ctl);
+            ((IPerformer)ctl).OnDeserialize();
+            return ctl;
+        }
+
+        /// <summary>a silent 8 kHz, 8-bit mono WAV file lasting the given seconds</summary>
+        public static string MakeWav(double seconds)
+        {
+            string sFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".wav");
+            int nData = (int)(8000 * seconds);
+            using (BinaryWriter w = new BinaryWriter(File.Create(sFile)))
+            {
+                w.Write("RIFF".ToCharArray()); w.Write(36 + nData); w.Write("WAVEfmt ".ToCharArray());
+                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000);
+                w.Write((short)1); w.Write((short)8); w.Write("data".ToCharArray()); w.Write(nData);
+                w.Write(new byte[nData]);
+            }
+            return sFile;
+        }
+
+        /// <summary>runs the message loop until the condition holds, for 3 s at the most</summary>
+        public static bool Pump(Func<bool> until)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!until() && sw.ElapsedMilliseconds < 3000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            return until();
+        }
+
+        public static clsAction Action(IPerformer p, int methodID, params object[] values)
+        {
+            clsAction act = new clsAction(p.getMethod(methodID));
+            for (int i = 0; i < values.Length; i++)
+                act.methodParams[i].setProperty(values[i]);
+            return act;
+        }
+
+        public static object Get(clsEPWinMedia9 ctl, int index)
+        {
+            return ((IProperties)ctl).getProperty(index, null);
+        }
+    }
+}
