@@ -14,6 +14,7 @@ namespace EPWinMedia9.Tests
             clsAppGlobals.RunMode = bRun;
             clsEPWinMedia9 ctl = new clsEPWinMedia9();
             frm.Controls.Add(ctl);
+            frm.Show();
             ((IPerformer)ctl).OnDeserialize();
             return ctl;
         }
@@ -51,6 +52,51 @@ namespace EPWinMedia9.Tests
             for (int i = 0; i < values.Length; i++)
                 act.methodParams[i].setProperty(values[i]);
             return act;
+        }
+
+        public static AxWMPLib.AxWindowsMediaPlayer Player(clsEPWinMedia9 ctl)
+        {
+            return (AxWMPLib.AxWindowsMediaPlayer)ctl.Controls[0];
+        }
+
+        /// <summary>answers the next modal dialog from a timer: types the text, if any, and presses the button</summary>
+        public static void Answer(string sText, string sButton)
+        {
+            Timer tm = new Timer();
+            tm.Interval = 100;
+            tm.Tick += delegate
+            {
+                Form dlg = Application.OpenForms[Application.OpenForms.Count - 1];
+                if (dlg is EPForm)
+                    return;
+                tm.Dispose();
+                foreach (Control c in All(dlg))
+                    if (sText != null && c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown)
+                        c.Text = sText;
+                foreach (Control c in All(dlg))
+                    if (c is Button && c.Text.Replace("&", "") == sButton)
+                    {
+                        ((Button)c).PerformClick();
+                        return;
+                    }
+            };
+            tm.Start();
+        }
+        static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c))
+                    yield return d;
+            }
+        }
+
+        /// <summary>gives a control input through its protected handler, as Windows Forms does</summary>
+        public static void Input(Control c, string sHandler, EventArgs e)
+        {
+            typeof(Control).GetMethod(sHandler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(c, new object[] { e });
         }
 
         public static object Get(clsEPWinMedia9 ctl, int index)
