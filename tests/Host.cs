@@ -35,10 +35,10 @@ namespace EPWinMedia9.Tests
         }
 
         /// <summary>runs the message loop until the condition holds, for 3 s at the most</summary>
-        public static bool Pump(Func<bool> until)
+        public static bool Pump(Func<bool> until, int ms = 3000)
         {
             Stopwatch sw = Stopwatch.StartNew();
-            while (!until() && sw.ElapsedMilliseconds < 3000)
+            while (!until() && sw.ElapsedMilliseconds < ms)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
@@ -97,6 +97,21 @@ namespace EPWinMedia9.Tests
         {
             typeof(Control).GetMethod(sHandler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(c, new object[] { e });
+        }
+
+        /// <summary>gives each event a task that writes the event's name, and its input where it has one, to the log</summary>
+        public static void Record(IPerformer p, System.Collections.Generic.List<string> log, params int[] ids)
+        {
+            foreach (int id in ids)
+            {
+                int eventID = id;
+                p.getEventByID(id).getBaseEvent().setTask(new clsTask(delegate(object sender, EventArgs e)
+                {
+                    MouseEventArgs m = e as MouseEventArgs;
+                    KeyEventArgs k = e as KeyEventArgs;
+                    log.Add(p.getEventNameByID(eventID) + (m != null ? " " + m.Button + m.X : k != null ? " " + k.KeyData : ""));
+                }));
+            }
         }
 
         public static object Get(clsEPWinMedia9 ctl, int index)

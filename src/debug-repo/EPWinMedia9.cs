@@ -1802,6 +1802,7 @@ namespace EPWinMedia9
                 string sField = objBind.BoundField;
                 if (sField.Length > 0)
                 {
+                    nDataFieldIndex = row.Table.Columns.IndexOf(sField);
                     string sMediaFile = clsProperty.ToString(row[sField]);
                     propDescs[ID_Filename].objProperty.setProperty(sMediaFile);
                     if (sMediaFile.IndexOf("://") < 0)
