@@ -36,8 +36,9 @@ namespace EPControl
         }
         public void SaveField(int column, object value)
         {
-            if (CurrentRow != null)
-                CurrentRow[column] = value;
+            DataRow row = CurrentRow;
+            if (row != null)
+                row[column] = value;
         }
     }
 

@@ -283,30 +283,29 @@ namespace AxWMPLib
             tmPlay.Start();
             setState(WMPPlayState.wmppsPlaying);
         }
-        public void pause()
+        /// <summary>the position stops moving; an open media takes the new state</summary>
+        void hold(WMPPlayState state)
         {
             tmPlay.Stop();
             if (bOpen)
-                setState(WMPPlayState.wmppsPaused);
+                setState(state);
+        }
+        public void pause()
+        {
+            hold(WMPPlayState.wmppsPaused);
         }
         public void stop()
         {
-            tmPlay.Stop();
             dPosition = 0;
-            if (bOpen)
-                setState(WMPPlayState.wmppsStopped);
+            hold(WMPPlayState.wmppsStopped);
         }
         public void fastForward()
         {
-            tmPlay.Stop();
-            if (bOpen)
-                setState(WMPPlayState.wmppsScanForward);
+            hold(WMPPlayState.wmppsScanForward);
         }
         public void fastReverse()
         {
-            tmPlay.Stop();
-            if (bOpen)
-                setState(WMPPlayState.wmppsScanReverse);
+            hold(WMPPlayState.wmppsScanReverse);
         }
         public void next()
         {
