@@ -69,9 +69,11 @@ namespace EPWinMedia9.Tests
                 ((IProperties)ctl).setProperty(18, null, false);
                 p.DO(Host.Action(p, 5, wav), null, null);
                 p.DO(Host.Action(p, 7), null, null);
+                p.DO(Host.Action(p, 6), null, null);
+                Assert.False(Host.Pump(() => log.Contains("MediaEnded"), 1200));
+                p.DO(Host.Action(p, 7), null, null);
                 p.DO(Host.Action(p, 9), null, null);
-                Assert.True(Host.Pump(() => log.Contains("MediaEnded")));
-                Assert.Equal("MediaEnded", log[log.Count - 1]);
+                Assert.False(Host.Pump(() => log.Contains("MediaEnded"), 1200));
             }
         }
 

@@ -183,6 +183,8 @@ namespace EPWinMedia9.Tests
                     p.DO(Host.Action(p, 10, "D:"), null, null);
                     p.DO(Host.Action(p, 11, "D:", 2, 3), null, null);
                     Assert.Equal("wmpdvd://D/2/3", Host.Player(ctl).URL);
+                    p.DO(Host.Action(p, 11, "D:", 2, 3, Path.GetTempPath()), null, null);
+                    Assert.Equal("wmpdvd://D/2/3?contentdir=" + Path.GetTempPath(), Host.Player(ctl).URL);
                     p.DO(Host.Action(p, 11, 0, 0, 3), null, null);
                     Assert.Equal("wmpdvd://D", Host.Player(ctl).URL);
                     for (int m = 12; m <= 15; m++)

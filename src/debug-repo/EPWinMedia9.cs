@@ -560,6 +560,8 @@ namespace EPWinMedia9
                 (EPevents[15] as clsMultiEvent).epHandler(this, null);
                 if (e.newState >= 0 && e.newState < EPeventsPlayState.Length && ((IEvent)EPeventsPlayState[e.newState]).hasHandler())
                 {
+                    if (e.newState == PLAYEVENT_MEDIAEND)
+                        bPlaying = false;
                     addPlayState(e.newState);
                     timer1.Enabled = true;
                 }
@@ -1328,6 +1330,8 @@ namespace EPWinMedia9
                         {
                             WMPLib.IWMPControls contoller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
                             contoller.stop();
+                            bPlaying = false;
+                            tmWatcher.Enabled = false;
                         }
                         break;
                     case IDM_EjectCD:
@@ -1352,10 +1356,10 @@ namespace EPWinMedia9
                                         path = path + "/" + iValue.ToString();
                                 }
                                 object val = objAction.methodParams[3].getCoreValue();
-                                if (val != null)
+                                if (val != null && val.ToString().Length > 0)
                                 {
                                     String sPath = clsPropFile.GetFilePath(val.ToString());
-                                    if (System.IO.File.Exists(sPath))
+                                    if (System.IO.Directory.Exists(sPath))
                                         path = path + "?contentdir=" + sPath;
                                 }
                                 axWindowsMediaPlayer1.URL = path;
@@ -1843,8 +1847,9 @@ namespace EPWinMedia9
                 bool bRet = false;
                 try
                 {
-                    bRet = axWindowsMediaPlayer1.playState == WMPLib.WMPPlayState.wmppsPlaying ||
-                        axWindowsMediaPlayer1.playState == WMPLib.WMPPlayState.wmppsBuffering;
+                    WMPLib.WMPPlayState state = axWindowsMediaPlayer1.playState;
+                    bRet = state != WMPLib.WMPPlayState.wmppsUndefined && state != WMPLib.WMPPlayState.wmppsStopped &&
+                        state != WMPLib.WMPPlayState.wmppsMediaEnded && state != WMPLib.WMPPlayState.wmppsReady;
                 }
                 catch { bRet = false; }
                 if (!bRet)
