@@ -1272,20 +1272,20 @@ namespace EPWinMedia9
                         break;
                     case IDM_FastFor:
                         {
-                            WMPLib.IWMPControls contoller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
-                            contoller.fastForward();
+                            WMPLib.IWMPControls controller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
+                            controller.fastForward();
                         }
                         break;
                     case IDM_FastRev:
                         {
-                            WMPLib.IWMPControls contoller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
-                            contoller.fastReverse();
+                            WMPLib.IWMPControls controller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
+                            controller.fastReverse();
                         }
                         break;
                     case IDM_Next:
                         {
-                            WMPLib.IWMPControls contoller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
-                            contoller.next();
+                            WMPLib.IWMPControls controller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
+                            controller.next();
                         }
                         break;
                     case IDM_Open:
@@ -1309,27 +1309,27 @@ namespace EPWinMedia9
                         break;
                     case IDM_Pause:
                         {
-                            WMPLib.IWMPControls contoller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
-                            contoller.pause();
+                            WMPLib.IWMPControls controller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
+                            controller.pause();
                         }
                         break;
                     case IDM_Play:
                         {
-                            WMPLib.IWMPControls contoller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
-                            contoller.play();
+                            WMPLib.IWMPControls controller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
+                            controller.play();
                             startWatcher();
                         }
                         break;
                     case IDM_Prev:
                         {
-                            WMPLib.IWMPControls contoller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
-                            contoller.previous();
+                            WMPLib.IWMPControls controller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
+                            controller.previous();
                         }
                         break;
                     case IDM_Stop:
                         {
-                            WMPLib.IWMPControls contoller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
-                            contoller.stop();
+                            WMPLib.IWMPControls controller = (WMPLib.IWMPControls)axWindowsMediaPlayer1.GetOcx();
+                            controller.stop();
                             bPlaying = false;
                             tmWatcher.Enabled = false;
                         }
