@@ -110,8 +110,8 @@ namespace EPWinMedia9
         private clsEPMouseEvent eMouseUp = new clsEPMouseEvent(2);
         private clsEPKeyEvent eKeyDown = new clsEPKeyEvent(3);
         private clsEPKeyEvent eKeyUp = new clsEPKeyEvent(4);
-        private clsEPEvent eMouseEnter = new clsEPEvent(100);
-        private clsEPEvent eMouseLeave = new clsEPEvent(101);
+        private clsEPEvent eMouseEnter = new clsEPEvent(IDE_MouseIn);
+        private clsEPEvent eMouseLeave = new clsEPEvent(IDE_MouseOut);
 
         private EPControl.clsEPEvent[] EPeventsOpenState = new EPControl.clsEPEvent[eventOpenStateCount];
         private EPControl.clsEPEvent[] EPeventsPlayState = new EPControl.clsEPEvent[eventPlayStateCount];
@@ -199,8 +199,8 @@ namespace EPWinMedia9
             propDescs[ID_Left] = new clsPropertyDesc(ID_Left, true, 0);
             propDescs[ID_Top] = new clsPropertyDesc(ID_Top, true, 0);
 
-            propDescs[ID_Width] = new clsPropertyDesc(ID_Width, true, IDE_MouseIn);
-            propDescs[ID_Height] = new clsPropertyDesc(ID_Height, true, IDE_MouseIn);
+            propDescs[ID_Width] = new clsPropertyDesc(ID_Width, true, 100);
+            propDescs[ID_Height] = new clsPropertyDesc(ID_Height, true, 100);
             propDescs[ID_Enabled] = new clsPropBoolDesc(ID_Enabled, true, true);
             propDescs[ID_Visible] = new clsPropBoolDesc(ID_Visible, true, true);
             propDescs[ID_TabOrder] = new clsPropertyDesc(ID_TabOrder, true, 0);
@@ -1536,7 +1536,7 @@ namespace EPWinMedia9
                             if (eventID >= IDE_BufStart && eventID <= IDE_StartPlay)
                             {
                                 mainID = 0;
-                                index = (eventID - IDE_BufStart) + 7;
+                                index = (eventID - IDE_BufStart) + IDE_STTCOUNT;
                             }
                             else if (eventID >= OpenStateBase && eventID < OpenStateBase + eventOpenStateCount)
                             {
@@ -1683,7 +1683,7 @@ namespace EPWinMedia9
 
         public IUIText[] GetUITexts()
         {
-            IUIText[] objTexts = new IUIText[IDM_DVDPlay];
+            IUIText[] objTexts = new IUIText[11];
             objTexts[0] = objUIType;
             objTexts[1] = objUIProperty;
             objTexts[2] = objUIPropertyDesc;
