@@ -1786,7 +1786,7 @@ namespace EPWinMedia9
                 EPTable objTable = objBind.Table;
                 if (objTable != null)
                 {
-                    String sPath = ((object)propDescs[ID_Filename].objProperty.getCoreValue()).ToString();
+                    String sPath = propDescs[ID_Filename].objProperty.getCoreValue().ToString();
                     objTable.SaveField(nDataFieldIndex, sPath);
                 }
             }

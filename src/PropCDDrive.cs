@@ -95,7 +95,7 @@ namespace EPWinMedia9
                 for (int i = 0; i < cds.count; i++)
                 {
                     p = cds.Item(i);
-                    selects[i].sName = p.driveSpecifier;;
+                    selects[i].sName = p.driveSpecifier;
                     selects[i].Value = p;
                 }
             }
