@@ -485,7 +485,7 @@ namespace EPWinMedia9
                 if (objMethods[i] == null)
                     objMethods[i] = new clsMethod(i);
 
-            //the art of the toolbox icon is missing: a blank placeholder
+            //toolbox icon: a blank 16x16 image
             DefImg = new Bitmap(16, 16);
         }
         public clsEPWinMedia9()
